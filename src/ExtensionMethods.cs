@@ -44,7 +44,12 @@ public static class ExtensionMethods
     }
 
     // H
-    if(r == max)
+    if(delta == 0)
+    {
+      // Greys, white among them, have no hue either, so it is zero.
+      h = 0;
+    }
+    else if(r == max)
     {
       // Hue depends on which channel is largest: orange (1, 0.5, 0) gives 0.5, which times 60 is
       // 30 degrees.
