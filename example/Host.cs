@@ -111,13 +111,20 @@ public static class Host
 		s.AppendFormat(CultureInfo.InvariantCulture, "player at {0}, health {1:F1}\n", (Vector2)Level.Player.position, Level.PlayerHealth.HealthAmount);
 
 		int enemies = 0;
+		Vector2 nearest = Vector2.zero;
 		for(int i = 0; i < Level.Enemies.childCount; i++)
 		{
 			BasicEnemyController enemy = Level.Enemies.GetChild(i).GetComponent<BasicEnemyController>();
-			if(enemy.gameObject.activeInHierarchy && enemy.State != BasicEnemyController.StateEnum.Dying)
-				enemies++;
+			Vector2 offset = enemy.transform.position - Level.Player.position;
+			if(!enemy.gameObject.activeInHierarchy || enemy.State == BasicEnemyController.StateEnum.Dying)
+				continue;
+			if(enemies++ == 0 || offset.sqrMagnitude < (nearest - (Vector2)Level.Player.position).sqrMagnitude)
+				nearest = enemy.transform.position;
 		}
-		s.AppendFormat("enemies alive {0}\n", enemies);
+		s.AppendFormat("enemies alive {0}", enemies);
+		if(enemies > 0)
+			s.AppendFormat(", the nearest at pixel ({0:F0}, {1:F0})", nearest.x + Screen.width * 0.5f, nearest.y + Screen.height * 0.5f);
+		s.Append("\n");
 
 		float half = Level.Architect._gridSizeX * Level.Architect._tileSize * 0.5f;
 		for(int i = 0; i < Level.Environment.childCount; i++)

@@ -66,7 +66,7 @@ public class JobTests : LevelTest
 	[Fact]
 	public void Shoot_FiresFiveBulletsASecondWithShellsThatLand()
 	{
-		Run("mouse 160 0", "hold Mouse0", "wait 0.21");
+		Run("mouse 160 0", "hold Mouse0", "wait 0.25");
 		Assert.Single(Level.Sounds.playedClips);
 		PlasmaBullet bullet = Object.FindObjectOfType<PlasmaBullet>();
 		Assert.True(bullet.GetComponent<Rigidbody2D>().velocity.y < -90);
@@ -119,6 +119,7 @@ public class JobTests : LevelTest
 
 		Level.PlayerHealth.TakeDamage(15);
 		Assert.True(Level.GameOverPanel.activeSelf);
+		Assert.True(Level.Player.GetChild(0).GetComponent<Animator>().GetBool("Dead"));
 		Run("mouse 160 0", "hold Mouse0", "wait 1");
 		Assert.Empty(Level.Sounds.playedClips);
 	}
@@ -267,9 +268,12 @@ public class JobTests : LevelTest
 	[Fact]
 	public void HudLabels_ShowTheWaveAndTheCoins()
 	{
-		Level.Game.AddCoins(7);
-		Run("wait 2.1");
 		Assert.Equal("wave 1", Level.WaveText.text);
+		Level.Game.AddCoins(7);
+		Singleton<WaveManager>.Instance.StartWave();
+		Singleton<WaveManager>.Instance.StartWave();
+		Run("wait 0.05");
+		Assert.Equal("wave 2", Level.WaveText.text);
 		Assert.Equal("7", Level.MoneyText.text);
 	}
 
