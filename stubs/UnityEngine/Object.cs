@@ -26,7 +26,6 @@ namespace UnityEngine
 		public static implicit operator bool(Object obj) { return !IsNull(obj); }
 		public override bool Equals(object other) { return ReferenceEquals(this, other); }
 		public override int GetHashCode() { return base.GetHashCode(); }
-		public override string ToString() { return name; }
 
 		public static Object Instantiate(Object original) { return Engine.Clone(original); }
 		public static void Destroy(Object obj) { Engine.QueueDestroy(obj); }
@@ -49,8 +48,6 @@ namespace UnityEngine
 		{
 			get { return _activeSelf && !_destroyed && (ReferenceEquals(transform._parent, null) || transform._parent.gameObject.activeInHierarchy); }
 		}
-
-		public GameObject() : this("New Game Object") { }
 
 		// A Transform subclass among the types (RectTransform) takes the place of the Transform.
 		public GameObject(string name, params Type[] components)

@@ -43,7 +43,6 @@ namespace UnityEngine
 
 	public sealed class Collision2D
 	{
-		public Collider2D collider;
 		public ContactPoint2D[] contacts;
 	}
 
@@ -173,17 +172,17 @@ namespace UnityEngine
 			if(entered)
 			{
 				Vector2 point = (Vector2)b.transform.position + normal * b.radius;
-				Engine.SendToObject(a.gameObject, "OnCollisionEnter2D", Contact(b, point, normal));
+				Engine.SendToObject(a.gameObject, "OnCollisionEnter2D", Contact(point, normal));
 				if(IsLive(a) && IsLive(b))
 				{
-					Engine.SendToObject(b.gameObject, "OnCollisionEnter2D", Contact(a, point, -normal));
+					Engine.SendToObject(b.gameObject, "OnCollisionEnter2D", Contact(point, -normal));
 				}
 			}
 		}
 
-		private static Collision2D Contact(Collider2D other, Vector2 point, Vector2 normal)
+		private static Collision2D Contact(Vector2 point, Vector2 normal)
 		{
-			return new Collision2D { collider = other, contacts = new[] { new ContactPoint2D { point = point, normal = normal } } };
+			return new Collision2D { contacts = new[] { new ContactPoint2D { point = point, normal = normal } } };
 		}
 	}
 }

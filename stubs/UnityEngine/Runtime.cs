@@ -9,12 +9,11 @@ namespace UnityEngine
 	{
 		public static float fixedDeltaTime = 0.02f;
 		public static float deltaTime { get; internal set; }
-		public static float time { get; internal set; }
 		public static float timeSinceLevelLoad { get; internal set; }
 		public static int frameCount { get; internal set; }
 	}
 
-	public enum KeyCode { A = 97, D = 100, S = 115, W = 119, Mouse0 = 323, Mouse1 = 324, Mouse2 = 325 }
+	public enum KeyCode { A = 97, D = 100, S = 115, W = 119, Mouse0 = 323 }
 
 	// Its state is set by the host between frames.
 	public static class Input
