@@ -66,7 +66,7 @@ public class RuleTests : LevelTest
 	}
 
 	[Fact]
-	public void PlasmaRifle_WaitsOneIntervalBeforeTheFirstShotAndBulletsLeavingTheScreenVanish()
+	public void PlasmaRifle_WaitsBeforeTheFirstShotAndBulletsVanishOffScreenOrOnASolidObject()
 	{
 		Run("mouse 0 90", "hold Mouse0", "wait 0.2");
 		Assert.Empty(Level.Sounds.playedClips);
@@ -77,6 +77,10 @@ public class RuleTests : LevelTest
 		Run("wait 1.9");
 		Assert.Null(Object.FindObjectOfType<PlasmaBullet>());
 		Assert.Equal(0, Level.Particles[0].emittedCount);
+
+		Run("mouse 160 170", "wait 0.05", "hold Mouse0", "wait 0.02", "release Mouse0", "wait 0.2");
+		Assert.Null(Object.FindObjectOfType<PlasmaBullet>());
+		Assert.Equal(5, Level.Particles[0].emittedCount);
 	}
 
 	[Fact]
