@@ -47,12 +47,12 @@ public static class Host
 		bool numbers = words.Length == (words[0] == "wait" ? 2 : 3)
 			&& float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
 			&& (words.Length == 2 || float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out y));
-		bool isKey = words.Length == 2 && Enum.TryParse(words[1], true, out key) && Enum.IsDefined(typeof(KeyCode), key) && key <= KeyCode.Mouse0;
+		bool isKey = words.Length == 2 && Enum.TryParse(words[1], true, out key) && Enum.IsDefined(typeof(KeyCode), key);
 
 		switch(words[0])
 		{
 			case "wait":
-				if(!numbers || x < 0)
+				if(!numbers || !float.IsFinite(x) || x < 0)
 					return "wait takes a number of seconds\n";
 				Engine.Step(x);
 				return "";

@@ -139,12 +139,12 @@ public static class Level
 		Add<ControlsManager>(mainCamera)._mainCamera = camera;
 
 		GameObject floorCamera = Make("Floor Camera", null);
-		Camera floorCameraCamera = Add<Camera>(floorCamera);
-		floorCameraCamera.orthographicSize = Screen.height * 0.5f;
+		Camera floorView = Add<Camera>(floorCamera);
+		floorView.orthographicSize = Screen.height * 0.5f;
 		StayForeverCamera stayForeverCamera = Add<StayForeverCamera>(floorCamera);
 		stayForeverCamera._material = new Material { name = "Floor" };
 		stayForeverCamera._floorTexture = new Texture { name = "Floor" };
-		Add<FullscreenQuad>(Make("Floor Quad", null))._camera = floorCameraCamera;
+		Add<FullscreenQuad>(Make("Floor Quad", null))._camera = floorView;
 
 		Environment = Make("Environment", null).transform;
 		Enemies = Make("Enemies", null).transform;
