@@ -16,6 +16,7 @@ public class GameManager : Singleton<GameManager>
 	public Text _infoText;
 
 	private int _aliveEnemyCount;
+	private Coroutine _hideInfoPanelCoroutine;
 	
 	private int _coinCount;
 	public int CoinCount
@@ -57,8 +58,9 @@ public class GameManager : Singleton<GameManager>
 	{
 		_infoText.text = text;
 		_infoPanel.SetActive(true);
-		StopCoroutine(HideInfoPanelCoroutine());
-		StartCoroutine(HideInfoPanelCoroutine());
+		if(_hideInfoPanelCoroutine != null)
+			StopCoroutine(_hideInfoPanelCoroutine);
+		_hideInfoPanelCoroutine = StartCoroutine(HideInfoPanelCoroutine());
 	}
 	
 	public void EnemySpawned()

@@ -27,5 +27,7 @@ public class PlayerController : MonoBehaviour
 	{
 		_playerShooting.enabled = enable;
 		_playerShooting.StopShooting();
+		_playerMovement.enabled = enable;
+		_playerMovement.StopMovement();
 	}
 }

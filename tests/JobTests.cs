@@ -117,11 +117,14 @@ public class JobTests : LevelTest
 		Level.PlayerHealth.TakeDamage(5);
 		Assert.Equal(183.0f, Level.HealthBar.rectTransform.sizeDelta.x);
 
+		Run("hold D", "wait 0.3");
 		Level.PlayerHealth.TakeDamage(15);
 		Assert.True(Level.GameOverPanel.activeSelf);
 		Assert.True(Level.Player.GetChild(0).GetComponent<Animator>().GetBool("Dead"));
+		Vector3 at = Level.Player.position;
 		Run("mouse 160 0", "hold Mouse0", "wait 1");
 		Assert.Empty(Level.Sounds.playedClips);
+		Assert.Equal(at, Level.Player.position);
 	}
 
 	[Fact]

@@ -138,6 +138,7 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(System.Collections.IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 		public void StopCoroutine(System.Collections.IEnumerator routine) { Engine.StopCoroutines(this, routine); }
+		public void StopCoroutine(Coroutine routine) { routine._done = true; }
 		public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
 	}
 
