@@ -40,7 +40,7 @@ public class PlasmaBullet : Bullet
 		
 		if(!_screenRect.Contains(pos))
 		{
-			ObjectPoolExtensions.Recycle(gameObject);
+			gameObject.Recycle();
 		}
 
 		_transform.position = pos;
@@ -53,7 +53,7 @@ public class PlasmaBullet : Bullet
 		SpawnHitParticles(contactPoint.point, contactPoint.normal);
 
 		// destroy bullet
-		ObjectPoolExtensions.Recycle(gameObject);
+		gameObject.Recycle();
 	}
 
 	/* INTERFACE */
@@ -83,7 +83,7 @@ public class PlasmaBullet : Bullet
 		// spawn particles
 		SpawnHitParticles(enemyPos, bulletPos - enemyPos);
 
-		ObjectPoolExtensions.Recycle(gameObject);
+		gameObject.Recycle();
 	}
 
 	/* PRIVATE METHODS */

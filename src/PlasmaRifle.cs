@@ -18,8 +18,8 @@ public class PlasmaRifle : Weapon
 	private void Awake()
 	{
 		Check.Null(_bulletPrefab);
-		ObjectPoolExtensions.CreatePool(_bulletPrefab, 20);
-		ObjectPoolExtensions.CreatePool(_bulletShellPrefab, 20);
+		_bulletPrefab.CreatePool(20);
+		_bulletShellPrefab.CreatePool(20);
 	}
 
 	private void FixedUpdate()

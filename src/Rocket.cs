@@ -100,7 +100,7 @@ public class Rocket : MonoBehaviour
 		}
 
 		yield return new WaitForSeconds(1f);
-		ObjectPoolExtensions.Recycle(gameObject);
+		gameObject.Recycle();
 	}
 
 	private void UpdateSpriteTransform(float param)
