@@ -108,7 +108,7 @@ public class Rocket : MonoBehaviour
 		transform.position = Vector3.Lerp(_startPos, _targetPos, param);
 		// The angle sweeps from 45° to 180°, so at _rocketStartY 50 the height starts near 35.4,
 		// peaks at 50 a third of the way through, and ends at 0. The sprite makes one full turn.
-		_spriteTransform.localPosition = new Vector3(0f, Mathf.Sin(((param * 135f + 45f) * Mathf.Deg2Rad)) * _rocketStartY, 0f);
+		_spriteTransform.localPosition = new Vector3(0f, Mathf.Sin((param * 135f + 45f) * Mathf.Deg2Rad) * _rocketStartY, 0f);
 		_spriteTransform.localEulerAngles = new Vector3(0f, 0f, param * 360f);
 	}
 }
