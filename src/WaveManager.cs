@@ -40,25 +40,25 @@ public class WaveManager : Singleton<WaveManager>
 	{
 		Rect rect = PixelPerfectCamera.Instance.ScreenRect;
 		
-		float randomPosPercentage = Random.Range(0.0f, rect.width * 2 + rect.height * 2);
+		float randomPerimeterDistance = Random.Range(0.0f, rect.width * 2 + rect.height * 2);
 		float offsetOutOfView = 30;
 		
 		Vector3 pos;
-		if(randomPosPercentage < rect.width)
+		if(randomPerimeterDistance < rect.width)
 		{
-			pos = new Vector3(rect.xMin + randomPosPercentage, rect.yMin - offsetOutOfView, 0);
+			pos = new Vector3(rect.xMin + randomPerimeterDistance, rect.yMin - offsetOutOfView, 0);
 		}
-		else if(randomPosPercentage < rect.width * 2)
+		else if(randomPerimeterDistance < rect.width * 2)
 		{
-			pos = new Vector3(rect.xMin + randomPosPercentage - rect.width, rect.yMax + offsetOutOfView, 0);
+			pos = new Vector3(rect.xMin + randomPerimeterDistance - rect.width, rect.yMax + offsetOutOfView, 0);
 		}
-		else if(randomPosPercentage < rect.width * 2 + rect.height)
+		else if(randomPerimeterDistance < rect.width * 2 + rect.height)
 		{
-			pos = new Vector3(rect.xMin - offsetOutOfView, rect.yMin + randomPosPercentage - rect.width * 2, 0);
+			pos = new Vector3(rect.xMin - offsetOutOfView, rect.yMin + randomPerimeterDistance - rect.width * 2, 0);
 		}
 		else
 		{
-			pos = new Vector3(rect.xMax + offsetOutOfView, rect.yMin + randomPosPercentage - rect.width * 2 - rect.height, 0);	
+			pos = new Vector3(rect.xMax + offsetOutOfView, rect.yMin + randomPerimeterDistance - rect.width * 2 - rect.height, 0);	
 		}
 		
 		EnemyController newEnemy = _basicEnemyPrefab.Spawn(_enemiesContainer, pos);
